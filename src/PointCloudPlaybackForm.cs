@@ -16,6 +16,12 @@ namespace K2MapKit
         float time = 0f;
         float lastTimeUpdate = 0f;
 
+        MemoryMappedFile recording;
+        MemoryMappedViewAccessor recordingView;
+        byte* frames;
+        int frameCount = 0;
+        int shownFrame = -1;
+
         public PointCloudPlaybackForm()
         {
             InitializeComponent();
@@ -64,6 +70,21 @@ namespace K2MapKit
             RecordedPointCloudView.Resize(recordedPointCloudView, pointCloudCanvas.Width, pointCloudCanvas.Height);
         }
 
+
+        private void pointCloudCanvas_OpenGLRender(System.Object sender, System.EventArgs e)
+        {
+            if (frameCount > 0 && currentFrame() != shownFrame)
+            {
+                shownFrame = currentFrame();
+                RecordedPointCloudView.ShowFrame(recordedPointCloudView, frames + (long)shownFrame * Module1.FrameBytes);
+            }
+            RecordedPointCloudView.Render(recordedPointCloudView, enableColor);
+        }
+
+        private int currentFrame()
+        {
+            return Math.Min((int)(time * 30f), frameCount - 1);
+        }
 
         private void pointCloudCanvas_OpenGLMouseDown(object sender, MouseEventArgs e)
         {
@@ -137,7 +158,7 @@ namespace K2MapKit
             RecordedPointCloudView.SetOrthoView(recordedPointCloudView, 4 /*center*/);
         }
 
-        public bool enableColor;
+        public bool enableColor = true;
 
         private void drawColorCheckBox_CheckedChanged(object sender, EventArgs e)
         {
@@ -167,6 +188,68 @@ namespace K2MapKit
         private void stopButton_Click(object sender, EventArgs e)
         {
             playing = false;
+        }
+
+        private void loadFileButton_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog fileDialog = new OpenFileDialog();
+            if (fileDialog.ShowDialog() == DialogResult.OK)
+            {
+                loadFile(fileDialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Maps a recording (frames back to back) and shows its first frame.
+        /// </summary>
+        private void loadFile(string path)
+        {
+            long length = new FileInfo(path).Length;
+            if (length < Module1.FrameBytes)
+            {
+                MessageBox.Show(this, "The file holds no whole frame.", "Load File");
+                return;
+            }
+            MemoryMappedFile file = MemoryMappedFile.CreateFromFile(path, FileMode.Open, null, 0, MemoryMappedFileAccess.Read);
+            MemoryMappedViewAccessor view = file.CreateViewAccessor(0, 0, MemoryMappedFileAccess.Read);
+            byte* pointer = null;
+            view.SafeMemoryMappedViewHandle.AcquirePointer(ref pointer);
+
+            pointCloudCanvas.BeginSynchronization();
+            MemoryMappedFile oldFile = recording;
+            MemoryMappedViewAccessor oldView = recordingView;
+            recording = file;
+            recordingView = view;
+            frames = pointer;
+            frameCount = (int)(length / Module1.FrameBytes);
+            shownFrame = -1;
+            time = 0f;
+            pointCloudCanvas.EndSynchronization();
+
+            if (oldView != null)
+            {
+                oldView.SafeMemoryMappedViewHandle.ReleasePointer();
+                oldView.Dispose();
+                oldFile.Dispose();
+            }
+            refreshUItimer_Tick(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// While playing, time runs with the clock, starting again after the last frame.
+        /// </summary>
+        private void refreshUItimer_Tick(object sender, EventArgs e)
+        {
+            float now = Module1.GetTickCount64();
+            if (playing && frameCount > 0)
+            {
+                time = (time + (now - lastTimeUpdate) / 1000f) % (frameCount / 30f);
+            }
+            lastTimeUpdate = now;
+            if (frameCount > 0)
+            {
+                frameNumbersLabel.Text = (currentFrame() + 1) + " / " + frameCount;
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -217,6 +217,44 @@ namespace K2MapKit
             }
         }
 
+        /// <summary>
+        /// Fetches the newest frame unless paused, calculates a pending volume, records at the interval and draws.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void pointCloudCanvas_OpenGLRender(object sender, EventArgs e)
+        {
+            mtx.WaitOne(-1);
+            if (!paused && Module1.KinectSensor_update(Module1.smoothingFilter))
+            {
+                Module1.PointCloudView_setFrame(pointCloudView, Module1.smoothingFilter->depth, Module1.smoothingFilter->color);
+                camFrames++;
+            }
+            if (pendingPlaneCalc)
+            {
+                Module1.InteractionVolume_recalc(surfaceVolume);
+                pendingPlaneCalc = false;
+            }
+            ulong now = Module1.GetTickCount64();
+            if (recording && now - recordingLastFrame >= recordingInterval)
+            {
+                writeFrame();
+                recordingLastFrame = now;
+            }
+            drawFrames++;
+            if (now - timeSinceLastCamFPSUpdate >= 1000)
+            {
+                lastCamFPS = camFrames;
+                lastDrawFPS = drawFrames;
+                camFrames = 0;
+                drawFrames = 0;
+                timeSinceLastCamFPSUpdate = now;
+                timeSinceLastDrawFPSUpdate = now;
+            }
+            mtx.ReleaseMutex();
+            Module1.PointCloudView_render(pointCloudView, enableColor);
+        }
+
         #endregion OpenGL Methods
 
         // 3D depth data
@@ -235,6 +273,17 @@ namespace K2MapKit
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Appends the sensor's frame, cut to the volume, to surface.k2mk in the folder held in savePath.
+        /// </summary>
+        private void writeFrame()
+        {
+            IntPtr pathPtr = Marshal.StringToHGlobalAnsi(savePath);
+            Module1.InteractionVolume_setSavePath(surfaceVolume, (sbyte*)pathPtr.ToPointer());
+            Marshal.FreeHGlobal(pathPtr);
+            Module1.InteractionVolume_writeFrame(surfaceVolume, Module1.smoothingFilter->depth, Module1.smoothingFilter->color);
         }
 
         #region Control Events

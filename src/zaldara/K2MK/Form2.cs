@@ -97,7 +97,7 @@ namespace K2MapKit
 				bool constructed = false;
 				try
 				{
-					tmpVar = memory != null ? Module1.cce(memory) : null;
+					tmpVar = memory != null ? Module1.PointCloudView_construct(memory) : null;
 					constructed = true;
 				}
 				finally
@@ -108,8 +108,8 @@ namespace K2MapKit
 					}
 				}
 				this.pointCloudView = tmpVar;
-				Module1.ccq(this.pointCloudView);
-				Module1.cct(this.pointCloudView, this.pointCloudCanvas.Width, this.pointCloudCanvas.Height);
+				Module1.PointCloudView_init(this.pointCloudView);
+				Module1.PointCloudView_resize(this.pointCloudView, this.pointCloudCanvas.Width, this.pointCloudCanvas.Height);
 				this.refreshVideoFrameTimer.Start();
 				initialized = true;
 			}
@@ -129,32 +129,32 @@ namespace K2MapKit
 			{
 				container.Dispose();
 			}
-			if (Module1.byz(Module1.smoothingFilter))
+			if (Module1.KinectSensor_isOpen(Module1.smoothingFilter))
 			{
-				Module1.bzc(Module1.smoothingFilter);
+				Module1.KinectSensor_close(Module1.smoothingFilter);
 			}
 		}
 
 		private void pointCloudCanvas_OpenGLInit(object sender, EventArgs e)
 		{
-			Module1.ccq(this.pointCloudView);
+			Module1.PointCloudView_init(this.pointCloudView);
 		}
 
 		private void pointCloudCanvas_OpenGLResize(object sender, EventArgs e)
 		{
-			Module1.cct(this.pointCloudView, this.pointCloudCanvas.Width, this.pointCloudCanvas.Height);
+			Module1.PointCloudView_resize(this.pointCloudView, this.pointCloudCanvas.Width, this.pointCloudCanvas.Height);
 		}
 
 		private void pointCloudCanvas_OpenGLMouseDown(object sender, MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				Module1.ccl(this.pointCloudView, e.Location.X, e.Location.Y, 0, true);
+				Module1.PointCloudView_onMouse(this.pointCloudView, e.Location.X, e.Location.Y, 0, true);
 				return;
 			}
 			if (e.Button == MouseButtons.Right)
 			{
-				Module1.ccl(this.pointCloudView, e.Location.X, e.Location.Y, 1, true);
+				Module1.PointCloudView_onMouse(this.pointCloudView, e.Location.X, e.Location.Y, 1, true);
 			}
 		}
 
@@ -162,28 +162,28 @@ namespace K2MapKit
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				Module1.ccl(this.pointCloudView, e.Location.X, e.Location.Y, 0, false);
+				Module1.PointCloudView_onMouse(this.pointCloudView, e.Location.X, e.Location.Y, 0, false);
 				return;
 			}
 			if (e.Button == MouseButtons.Right)
 			{
-				Module1.ccl(this.pointCloudView, e.Location.X, e.Location.Y, 1, false);
+				Module1.PointCloudView_onMouse(this.pointCloudView, e.Location.X, e.Location.Y, 1, false);
 			}
 		}
 
 		private void pointCloudCanvas_OpenGLMouseMove(object sender, MouseEventArgs e)
 		{
-			Module1.ccm(this.pointCloudView, e.Location.X, e.Location.Y);
+			Module1.PointCloudView_onMotion(this.pointCloudView, e.Location.X, e.Location.Y);
 		}
 
 		private void pointCloudCanvas_OpenGLMouseWheel(object sender, MouseEventArgs e)
 		{
 			if (e.Delta > 0)
 			{
-				Module1.ccn(this.pointCloudView, true);
+				Module1.PointCloudView_zoomInOut(this.pointCloudView, true);
 				return;
 			}
-			Module1.ccn(this.pointCloudView, false);
+			Module1.PointCloudView_zoomInOut(this.pointCloudView, false);
 		}
 
 		private void InitializeComponent()
@@ -471,7 +471,7 @@ namespace K2MapKit
 
 		private void sensorViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccu(this.pointCloudView);
+			Module1.PointCloudView_toggleSensorView(this.pointCloudView);
 		}
 
 		
@@ -493,27 +493,27 @@ namespace K2MapKit
 		
 		private void leftSideViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccv(this.pointCloudView, 0);
+			Module1.PointCloudView_setOrthoView(this.pointCloudView, 0);
 		}
 
 		private void rightSideViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccv(this.pointCloudView, 1);
+			Module1.PointCloudView_setOrthoView(this.pointCloudView, 1);
 		}
 
 		private void topSideViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccv(this.pointCloudView, 2);
+			Module1.PointCloudView_setOrthoView(this.pointCloudView, 2);
 		}
 
 		private void bottomSideViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccv(this.pointCloudView, 3);
+			Module1.PointCloudView_setOrthoView(this.pointCloudView, 3);
 		}
 
 		private void centerSideViewButton_Click(object sender, EventArgs e)
 		{
-			Module1.ccv(this.pointCloudView, 4);
+			Module1.PointCloudView_setOrthoView(this.pointCloudView, 4);
 		}
 
 		private void drawColorCheckBox_CheckedChanged(object sender, EventArgs e)
@@ -523,38 +523,38 @@ namespace K2MapKit
 
 		private void drawExtentsCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			Module1.ccy(this.pointCloudView, this.drawExtentsCheckBox.Checked);
+			Module1.PointCloudView_setDrawExtents(this.pointCloudView, this.drawExtentsCheckBox.Checked);
 		}
 
 		private void drawSensorCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			Module1.ccx(this.pointCloudView, this.drawSensorCheckBox.Checked);
+			Module1.PointCloudView_setDrawSensor(this.pointCloudView, this.drawSensorCheckBox.Checked);
 		}
 
 		private void drawAxesCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			Module1.ccw(this.pointCloudView, this.drawAxesCheckBox.Checked);
+			Module1.PointCloudView_setDrawAxes(this.pointCloudView, this.drawAxesCheckBox.Checked);
 		}
 
 		private void drawPointOrMeshRadioButton_CheckedChanged(object sender, EventArgs e)
 		{
 			if (this.drawMeshRadioButton.Checked)
 			{
-				Module1.ccz(this.pointCloudView, 1);
+				Module1.PointCloudView_setDrawMode(this.pointCloudView, 1);
 				return;
 			}
-			Module1.ccz(this.pointCloudView, 0);
+			Module1.PointCloudView_setDrawMode(this.pointCloudView, 0);
 		}
 		
 		
 		private void smoothFramesCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			Module1.bzn(Module1.smoothingFilter, this.smoothFramesCheckBox.Checked);
+			Module1.KinectSensor_setSmoothing(Module1.smoothingFilter, this.smoothFramesCheckBox.Checked);
 		}
 
 		private void smoothingTrackBar_ValueChanged(object sender, EventArgs e)
 		{
-			Module1.bzo(Module1.smoothingFilter, this.smoothingTrackBar.Value);
+			Module1.KinectSensor_setSmoothingFrames(Module1.smoothingFilter, this.smoothingTrackBar.Value);
 		}
 		
 		private void pauseButton_Click(object sender, EventArgs e)
