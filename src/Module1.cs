@@ -83,7 +83,7 @@ namespace K2MapKit
         public const int PixelCount = DepthWidth * DepthHeight;
         public const int FrameBytes = PixelCount * 6;
         public const int MaxSmoothingFrames = 30;
-        public const float MaxMeshDepthJump = 50f;
+        public const int MaxMeshDepthJump = 50;
 
         static readonly float fx = 256f / (float)Math.Tan(35.3 * Math.PI / 180.0);
         static readonly float fy = 212f / (float)Math.Tan(30.0 * Math.PI / 180.0);
@@ -178,13 +178,18 @@ namespace K2MapKit
             sensor->newest = slot;
             sensor->framesTaken = Math.Min(sensor->framesTaken + 1, MaxSmoothingFrames);
             int frames = sensor->smoothing ? Math.Min(sensor->smoothingFrames, sensor->framesTaken) : 1;
+            ushort** last = stackalloc ushort*[frames];
+            for (int k = 0; k < frames; k++)
+            {
+                last[k] = sensor->history + (slot - k + MaxSmoothingFrames) % MaxSmoothingFrames * PixelCount;
+            }
             for (int i = 0; i < PixelCount; i++)
             {
                 uint sum = 0;
                 uint count = 0;
                 for (int k = 0; k < frames; k++)
                 {
-                    ushort reading = sensor->history[(slot - k + MaxSmoothingFrames) % MaxSmoothingFrames * PixelCount + i];
+                    ushort reading = last[k][i];
                     if (reading != 0)
                     {
                         sum += reading;
@@ -535,10 +540,8 @@ namespace K2MapKit
             view->pointCount = 0;
             for (int i = 0; i < PixelCount; i++)
             {
-                view->colors[4 * i] = color[4 * i + 2];
-                view->colors[4 * i + 1] = color[4 * i + 1];
-                view->colors[4 * i + 2] = color[4 * i];
-                view->colors[4 * i + 3] = 255;
+                uint bgra = ((uint*)color)[i];
+                ((uint*)view->colors)[i] = (bgra & 0x0000FF00u) | (bgra >> 16 & 0xFFu) | (bgra & 0xFFu) << 16 | 0xFF000000u;
                 if (depth[i] != 0)
                 {
                     float* point = view->points + 3 * i;
@@ -546,17 +549,22 @@ namespace K2MapKit
                     view->pointIndices[view->pointCount++] = (uint)i;
                     for (int a = 0; a < 3; a++)
                     {
-                        e[a] = Math.Min(e[a], point[a]);
-                        e[3 + a] = Math.Max(e[3 + a], point[a]);
+                        if (point[a] < e[a])
+                        {
+                            e[a] = point[a];
+                        }
+                        if (point[a] > e[3 + a])
+                        {
+                            e[3 + a] = point[a];
+                        }
                     }
                 }
             }
             view->meshCount = 0;
-            for (int v = 0; v < DepthHeight - 1; v++)
+            for (int i = 0; i < PixelCount - DepthWidth; i++)
             {
-                for (int u = 0; u < DepthWidth - 1; u++)
+                if (i % DepthWidth != DepthWidth - 1)
                 {
-                    int i = v * DepthWidth + u;
                     addTriangle(view, depth, i, i + DepthWidth, i + 1);
                     addTriangle(view, depth, i + 1, i + DepthWidth, i + DepthWidth + 1);
                 }
@@ -567,12 +575,14 @@ namespace K2MapKit
         static void addTriangle(PointCloudView* view, ushort* depth, int a, int b, int c)
         {
             int da = depth[a], db = depth[b], dc = depth[c];
-            if (da != 0 && db != 0 && dc != 0
-                && Math.Max(da, Math.Max(db, dc)) - Math.Min(da, Math.Min(db, dc)) <= MaxMeshDepthJump)
+            if (da != 0 && db != 0 && dc != 0 && Math.Abs(da - db) <= MaxMeshDepthJump
+                && Math.Abs(db - dc) <= MaxMeshDepthJump && Math.Abs(da - dc) <= MaxMeshDepthJump)
             {
-                view->meshIndices[view->meshCount++] = (uint)a;
-                view->meshIndices[view->meshCount++] = (uint)b;
-                view->meshIndices[view->meshCount++] = (uint)c;
+                uint* triangle = view->meshIndices + view->meshCount;
+                triangle[0] = (uint)a;
+                triangle[1] = (uint)b;
+                triangle[2] = (uint)c;
+                view->meshCount += 3;
             }
         }
 

@@ -93,6 +93,8 @@ public partial class OpenGLCanvas
 			return;
 		}
 		Activated = true;
+		// Resizes before activation were not passed on: the first one tells the size the canvas has now.
+		EnqueueAction(new EventHandler(OnOpenGLResize), this, EventArgs.Empty);
 	}
 
 	private void FailActivation(IntPtr WindowHandle, string message)
