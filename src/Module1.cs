@@ -370,13 +370,7 @@ namespace K2MapKit
         public static void PointCloudView_init(PointCloudView* view)
         {
             view->sensorView = true;
-            view->ortho = false;
-            view->yaw = 30f;
-            view->pitch = 20f;
-            view->distance = 3000f;
-            view->target[0] = 0f;
-            view->target[1] = 0f;
-            view->target[2] = 2000f;
+            placeCamera(view, false, 30f, 20f, 3000f);
         }
 
         public static void PointCloudView_resize(PointCloudView* view, int width, int height)
@@ -440,13 +434,7 @@ namespace K2MapKit
             float[] yaws = { 90f, -90f, 0f, 0f, 0f };
             float[] pitches = { 0f, 0f, 90f, -90f, 0f };
             view->sensorView = false;
-            view->ortho = true;
-            view->yaw = yaws[side];
-            view->pitch = pitches[side];
-            view->distance = 3000f;
-            view->target[0] = 0f;
-            view->target[1] = 0f;
-            view->target[2] = 2000f;
+            placeCamera(view, true, yaws[side], pitches[side], 3000f);
             if (view->hasFrame)
             {
                 float* e = view->extents;
@@ -633,14 +621,22 @@ namespace K2MapKit
             if (view->sensorView)
             {
                 view->sensorView = false;
-                view->ortho = false;
-                view->yaw = 0f;
-                view->pitch = 0f;
-                view->distance = 2000f;
-                view->target[0] = 0f;
-                view->target[1] = 0f;
-                view->target[2] = 2000f;
+                placeCamera(view, false, 0f, 0f, 2000f);
             }
+        }
+
+        /// <summary>
+        /// The free camera, looking at a point 2 m before the sensor.
+        /// </summary>
+        static void placeCamera(PointCloudView* view, bool ortho, float yaw, float pitch, float distance)
+        {
+            view->ortho = ortho;
+            view->yaw = yaw;
+            view->pitch = pitch;
+            view->distance = distance;
+            view->target[0] = 0f;
+            view->target[1] = 0f;
+            view->target[2] = 2000f;
         }
 
         /// <summary>
