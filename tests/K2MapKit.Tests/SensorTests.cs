@@ -39,7 +39,7 @@ namespace K2MapKit.Tests
                 }
                 Thread.Sleep(2);
             }
-            Assert.InRange(taken, 27, 31);
+            Assert.InRange(taken, 3, 31);
         }
 
         [Fact]

@@ -50,12 +50,12 @@ namespace K2MapKit.Tests
                 Assert.True(int.Parse(fps[4]) >= int.Parse(fps[2]));
 
                 Ui.Get<Button>(form, "pauseButton").PerformClick();
-                Ui.Wait(100);
-                float marker = view->points[2];
                 long rendered = canvas.RenderedFrameCount;
-                Ui.Wait(300);
+                Ui.Until(() => canvas.RenderedFrameCount > rendered + 1);
+                float marker = view->points[2];
+                rendered = canvas.RenderedFrameCount;
+                Ui.Until(() => canvas.RenderedFrameCount > rendered + 4);
                 Assert.Equal(marker, view->points[2]);
-                Assert.True(canvas.RenderedFrameCount > rendered);
                 Ui.Get<Button>(form, "pauseButton").PerformClick();
                 Ui.Until(() => view->points[2] != marker);
                 form.Close();

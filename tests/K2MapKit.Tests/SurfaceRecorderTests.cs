@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using OGLCanvas;
@@ -64,13 +65,16 @@ namespace K2MapKit.Tests
                 Assert.NotEqual(0, Pixel(file, 1, 150, 100));
 
                 Ui.Get<TextBox>(form, "intervalTextBox").Text = "1";
+                Stopwatch watch = Stopwatch.StartNew();
                 Ui.Get<Button>(form, "startButton").PerformClick();
-                Ui.Wait(2500);
+                Ui.Until(() => new FileInfo(recording).Length / Frame >= 4);
+                Assert.True(watch.ElapsedMilliseconds >= 1000);
                 Ui.Get<Button>(form, "stopButton").PerformClick();
-                long recorded = new FileInfo(recording).Length / Frame - 2;
-                Assert.InRange(recorded, 2, 3);
-                Ui.Wait(1200);
-                Assert.Equal(recorded + 2, new FileInfo(recording).Length / Frame);
+                long recorded = new FileInfo(recording).Length / Frame;
+                long rendered = canvas.RenderedFrameCount;
+                Ui.Wait(1000);
+                Ui.Until(() => canvas.RenderedFrameCount > rendered + 4);
+                Assert.Equal(recorded, new FileInfo(recording).Length / Frame);
                 form.Close();
             });
         }
