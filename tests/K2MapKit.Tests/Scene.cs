@@ -7,6 +7,7 @@ using System.Reflection.Emit;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using OGLCanvas;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -155,6 +156,15 @@ namespace K2MapKit.Tests
         {
             Stopwatch watch = Stopwatch.StartNew();
             Until(() => watch.ElapsedMilliseconds >= ms);
+        }
+
+        /// <summary>
+        /// Waits until the canvas has drawn this many frames after this call.
+        /// </summary>
+        public static void WaitFrames(OpenGLCanvas canvas, int frames)
+        {
+            long rendered = canvas.RenderedFrameCount;
+            Until(() => canvas.RenderedFrameCount >= rendered + frames);
         }
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;

@@ -50,11 +50,9 @@ namespace K2MapKit.Tests
                 Assert.True(int.Parse(fps[4]) >= int.Parse(fps[2]));
 
                 Ui.Get<Button>(form, "pauseButton").PerformClick();
-                long rendered = canvas.RenderedFrameCount;
-                Ui.Until(() => canvas.RenderedFrameCount > rendered + 1);
+                Ui.WaitFrames(canvas, 2);
                 float marker = view->points[2];
-                rendered = canvas.RenderedFrameCount;
-                Ui.Until(() => canvas.RenderedFrameCount > rendered + 4);
+                Ui.WaitFrames(canvas, 5);
                 Assert.Equal(marker, view->points[2]);
                 Ui.Get<Button>(form, "pauseButton").PerformClick();
                 Ui.Until(() => view->points[2] != marker);

@@ -71,9 +71,8 @@ namespace K2MapKit.Tests
                 Assert.True(watch.ElapsedMilliseconds >= 1000);
                 Ui.Get<Button>(form, "stopButton").PerformClick();
                 long recorded = new FileInfo(recording).Length / Frame;
-                long rendered = canvas.RenderedFrameCount;
                 Ui.Wait(1000);
-                Ui.Until(() => canvas.RenderedFrameCount > rendered + 4);
+                Ui.WaitFrames(canvas, 5);
                 Assert.Equal(recorded, new FileInfo(recording).Length / Frame);
                 form.Close();
             });
