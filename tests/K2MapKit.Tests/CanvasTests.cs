@@ -43,6 +43,60 @@ namespace K2MapKit.Tests
             });
         }
 
+        /// <summary>
+        /// A canvas that counts the paint messages it gets and its paints.
+        /// </summary>
+        class CountingCanvas : OpenGLCanvas
+        {
+            public int PaintMessages, Paints;
+
+            protected override void WndProc(ref Message m)
+            {
+                PaintMessages += m.Msg == 15 ? 1 : 0;
+                base.WndProc(ref m);
+            }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                Paints++;
+                base.OnPaint(e);
+            }
+
+            public void Recreate() => RecreateHandle();
+        }
+
+        [Fact]
+        public void CanvasLoadsPaintsOnceAMessageAndDrawsOnThroughAHandleRecreation()
+        {
+            Ui.Run(() =>
+            {
+                // a window disposed before it was shown
+                new PointCloudPlaybackForm().Dispose();
+
+                Form form = new Form();
+                CountingCanvas canvas = new CountingCanvas { Text = "canvas", Dock = DockStyle.Fill };
+                bool loaded = false;
+                canvas.Load += (s, e) => loaded = true;
+                form.Controls.Add(canvas);
+                form.Show();
+                Ui.WaitFrames(canvas, 3);
+                Assert.True(loaded);
+
+                int messages = canvas.PaintMessages;
+                canvas.Invalidate();
+                Ui.Until(() => canvas.PaintMessages > messages);
+                Assert.Equal(canvas.PaintMessages, canvas.Paints);
+
+                canvas.Recreate();
+                Ui.WaitFrames(canvas, 3);
+
+                // under one frame a second: a frame every 1/0.9 s
+                canvas.MaxFrameRate = 0.9f;
+                Ui.WaitFrames(canvas, 2);
+                form.Close();
+            });
+        }
+
         [Fact]
         public void CanvasWithoutAContextShowsWhyAndTheWindowStaysUsable()
         {

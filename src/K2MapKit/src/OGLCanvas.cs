@@ -283,6 +283,10 @@ public partial class OpenGLCanvas : UserControl
 	private void Cleanup()
 	{
 		TerminateThread();
+		Terminated?.Dispose();
+		WaitLock?.Dispose();
+		Terminated = null;
+		WaitLock = null;
 	}
 
 	protected override void Dispose(bool disposing)
@@ -354,6 +358,8 @@ public partial class OpenGLCanvas : UserControl
 
 	private void CreateThread()
 	{
+		Terminated?.Dispose();
+		WaitLock?.Dispose();
 		Terminated = new ManualResetEvent(false);
 		WaitLock = new ManualResetEvent(false);
 		Thread thread = new Thread(ActionThread_Execute);
@@ -363,7 +369,8 @@ public partial class OpenGLCanvas : UserControl
 
 	private void StartThread()
 	{
-		if (ActionThread != null)
+		// Each thread starts once: a handle recreation starts its new one, and under Mono raises Load again.
+		if (ActionThread != null && (ActionThread.ThreadState & System.Threading.ThreadState.Unstarted) != 0)
 		{
 			IntPtr handle= Handle;
 			ActionThread.Start(handle);
@@ -378,7 +385,10 @@ public partial class OpenGLCanvas : UserControl
 			terminated.Set();
 		}
 		WaitLock?.Set();
-		ActionThread?.Join();
+		if (ActionThread != null && ActionThread.IsAlive)
+		{
+			ActionThread.Join();
+		}
 	}
 
 	private void SaveRenderingTime(long ElapsedTime)
@@ -440,8 +450,7 @@ public partial class OpenGLCanvas : UserControl
 			{
 				return long.MaxValue;
 			}
-			long num = (long)MaxFrameRate;
-			return Stopwatch.Frequency / num;
+			return (long)(Stopwatch.Frequency / (double)MaxFrameRate);
 		}
 	}
 
@@ -600,7 +609,10 @@ public partial class OpenGLCanvas : UserControl
 				return;
 			}
 			FMaxFrameRate = value;
-			RenderingTimes.Clear();
+			lock (RenderingTimes)
+			{
+				RenderingTimes.Clear();
+			}
 		}
 	}
 
@@ -678,14 +690,14 @@ public partial class OpenGLCanvas : UserControl
 		{
 			base.OnPaint(e);
 			string text = "Initializing Graphics...";
-			Font font = new Font("Arial", 24f);
-			SolidBrush brush = new SolidBrush(Color.DarkBlue);
+			using Font font = new Font("Arial", 24f);
+			using SolidBrush brush = new SolidBrush(Color.DarkBlue);
 			double num = Height / 2 - 30;
 			double num2 = Width / 2 - 100;
 			PointF point = new PointF((float)num2, (float)num);
 			PointF pointF = point;
 			e.Graphics.DrawString(text, font, brush, pointF);
-			Pen pen = new Pen(ForeColor, 1f);
+			using Pen pen = new Pen(ForeColor, 1f);
 			e.Graphics.DrawLine(pen, 0, 0, Width - 1, Height - 1);
 			e.Graphics.DrawLine(pen, Width - 1, 0, 0, Height - 1);
 			e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
@@ -695,9 +707,11 @@ public partial class OpenGLCanvas : UserControl
 			point = new PointF((float)(num4 - (double)sizeF.Width * 0.5), (float)(num3 - (double)sizeF.Height * 0.5));
 			pointF = point;
 			Color backColor = BackColor;
-			e.Graphics.FillRectangle(new SolidBrush(backColor), pointF.X - 1f, pointF.Y - 1f, sizeF.Width + 1f, sizeF.Height + 1f);
+			using SolidBrush backBrush = new SolidBrush(backColor);
+			e.Graphics.FillRectangle(backBrush, pointF.X - 1f, pointF.Y - 1f, sizeF.Width + 1f, sizeF.Height + 1f);
 			Color foreColor = ForeColor;
-			e.Graphics.DrawString(ErrorMessage, Font, new SolidBrush(foreColor), pointF);
+			using SolidBrush foreBrush = new SolidBrush(foreColor);
+			e.Graphics.DrawString(ErrorMessage, Font, foreBrush, pointF);
 		}
 		else if (!DesignMode && RenderStyle == ERenderStyle.Auto)
 		{
@@ -822,6 +836,7 @@ public partial class OpenGLCanvas : UserControl
 	protected override void OnLoad(EventArgs e)
 	{
 		StartThread();
+		base.OnLoad(e);
 	}
 
 	protected override void CreateHandle()
@@ -830,6 +845,7 @@ public partial class OpenGLCanvas : UserControl
 		if (RecreatingHandle)
 		{
 			CreateThread();
+			StartThread();
 		}
 	}
 
@@ -848,16 +864,31 @@ public partial class OpenGLCanvas : UserControl
 		{
 		case 15:
 		{
+			// The base handler paints a UserPaint control itself, and under Mono every control.
+			if (GetStyle(ControlStyles.UserPaint) || Type.GetType("Mono.Runtime") != null)
+			{
+				break;
+			}
 			Rectangle clientRectangle = ClientRectangle;
 			IntPtr hwnd = Handle;
-			OnPaint(new PaintEventArgs(System.Drawing.Graphics.FromHwnd(hwnd), clientRectangle));
+			using (Graphics graphics = System.Drawing.Graphics.FromHwnd(hwnd))
+			{
+				OnPaint(new PaintEventArgs(graphics, clientRectangle));
+			}
 			break;
 		}
 		case 20:
 		{
+			if (GetStyle(ControlStyles.UserPaint))
+			{
+				break;
+			}
 			Rectangle clientRectangle = ClientRectangle;
 			IntPtr hwnd = Handle;
-			OnPaintBackground(new PaintEventArgs(System.Drawing.Graphics.FromHwnd(hwnd), clientRectangle));
+			using (Graphics graphics = System.Drawing.Graphics.FromHwnd(hwnd))
+			{
+				OnPaintBackground(new PaintEventArgs(graphics, clientRectangle));
+			}
 			break;
 		}
 		}
@@ -881,7 +912,10 @@ public partial class OpenGLCanvas : UserControl
 				}
 				return;
 			}
-			SaveRenderingTime(elapsedTicks);
+			lock (RenderingTimes)
+			{
+				SaveRenderingTime(elapsedTicks);
+			}
 		}
 		RenderingWatch.Restart();
 		raise_OpenGLRender(this, e);
