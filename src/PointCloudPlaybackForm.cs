@@ -14,7 +14,7 @@ namespace K2MapKit
 
         bool playing = false;
         float time = 0f;
-        float lastTimeUpdate = 0f;
+        ulong lastTimeUpdate = 0;
 
         MemoryMappedFile recording;
         MemoryMappedViewAccessor recordingView;
@@ -192,10 +192,12 @@ namespace K2MapKit
 
         private void loadFileButton_Click(object sender, EventArgs e)
         {
-            OpenFileDialog fileDialog = new OpenFileDialog();
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog fileDialog = new OpenFileDialog())
             {
-                loadFile(fileDialog.FileName);
+                if (fileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    loadFile(fileDialog.FileName);
+                }
             }
         }
 
@@ -211,9 +213,18 @@ namespace K2MapKit
                 return;
             }
             MemoryMappedFile file = MemoryMappedFile.CreateFromFile(path, FileMode.Open, null, 0, MemoryMappedFileAccess.Read);
-            MemoryMappedViewAccessor view = file.CreateViewAccessor(0, 0, MemoryMappedFileAccess.Read);
+            MemoryMappedViewAccessor view;
             byte* pointer = null;
-            view.SafeMemoryMappedViewHandle.AcquirePointer(ref pointer);
+            try
+            {
+                view = file.CreateViewAccessor(0, 0, MemoryMappedFileAccess.Read);
+                view.SafeMemoryMappedViewHandle.AcquirePointer(ref pointer);
+            }
+            catch
+            {
+                file.Dispose();
+                throw;
+            }
 
             pointCloudCanvas.BeginSynchronization();
             MemoryMappedFile oldFile = recording;
@@ -240,7 +251,7 @@ namespace K2MapKit
         /// </summary>
         private void refreshUItimer_Tick(object sender, EventArgs e)
         {
-            float now = Module1.GetTickCount64();
+            ulong now = Module1.GetTickCount64();
             if (playing && frameCount > 0)
             {
                 time = (time + (now - lastTimeUpdate) / 1000f) % (frameCount / 30f);

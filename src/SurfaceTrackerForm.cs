@@ -23,7 +23,7 @@ namespace K2MapKit
         private bool pathSet = false;
         private string savePath;
         private float recordingInterval;
-        private float recordingLastFrame;
+        private double recordingLastFrame;
         private Mutex mtx = new Mutex();
 
         int settingPoints = -1;
@@ -265,12 +265,14 @@ namespace K2MapKit
         [return: MarshalAs(UnmanagedType.U1)]
         private bool requestPath()
         {
-            FolderBrowserDialog fileDialog = new FolderBrowserDialog();
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog fileDialog = new FolderBrowserDialog())
             {
-                savePath = String.Copy(fileDialog.SelectedPath);
-                pathSet = true;
-                return true;
+                if (fileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    savePath = String.Copy(fileDialog.SelectedPath);
+                    pathSet = true;
+                    return true;
+                }
             }
             return false;
         }
@@ -381,23 +383,29 @@ namespace K2MapKit
 
         private void setGroundPlanebutton_Click(object sender, EventArgs e)
         {
+            float above, below, side;
+            if (!float.TryParse(aboveTextBox.Text, out above) || !float.TryParse(belowTextBox.Text, out below) || !float.TryParse(sideTextBox.Text, out side))
+            {
+                MessageBox.Show(this, "Below, Above and Sides must be numbers of millimetres.", "Volume Padding");
+                return;
+            }
             enableColor = true;
             Module1.PointCloudView_setDrawMode(pointCloudView, 1);
             drawMeshRadioButton.Checked = true;
             drawPointsRadioButton.Checked = false;
             settingPoints = 0;
 
-            float above = (float)Convert.ToDouble(aboveTextBox.Text);
-            float below = (float)Convert.ToDouble(belowTextBox.Text);
-            float side = (float)Convert.ToDouble(sideTextBox.Text);
             Module1.InteractionVolume_setPadding(surfaceVolume, below, above, side);
         }
 
         private void recalcButton_Click(object sender, EventArgs e)
         {
-            float above = (float)Convert.ToDouble(aboveTextBox.Text);
-            float below = (float)Convert.ToDouble(belowTextBox.Text);
-            float side = (float)Convert.ToDouble(sideTextBox.Text);
+            float above, below, side;
+            if (!float.TryParse(aboveTextBox.Text, out above) || !float.TryParse(belowTextBox.Text, out below) || !float.TryParse(sideTextBox.Text, out side))
+            {
+                MessageBox.Show(this, "Below, Above and Sides must be numbers of millimetres.", "Volume Padding");
+                return;
+            }
             Module1.InteractionVolume_setPadding(surfaceVolume, below, above, side);
             Module1.InteractionVolume_recalc(surfaceVolume);
         }
@@ -414,7 +422,14 @@ namespace K2MapKit
                 IntPtr pathPtr = Marshal.StringToHGlobalAnsi(savePath);
                 Module1.InteractionVolume_setSavePath(surfaceVolume, (sbyte*)pathPtr.ToPointer());
                 Marshal.FreeHGlobal(pathPtr);
-                recordingInterval = (float)Convert.ToDouble(intervalTextBox.Text) * 1000f;
+                double interval;
+                if (!double.TryParse(intervalTextBox.Text, out interval))
+                {
+                    mtx.ReleaseMutex();
+                    MessageBox.Show(this, "The capture interval must be a number of seconds.", "Begin Recording");
+                    return;
+                }
+                recordingInterval = (float)interval * 1000f;
                 recordingLastFrame = -111111f;
                 recording = true;
                 mtx.ReleaseMutex();

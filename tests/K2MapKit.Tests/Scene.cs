@@ -167,6 +167,30 @@ namespace K2MapKit.Tests
             Until(() => canvas.RenderedFrameCount >= rendered + frames);
         }
 
+        /// <summary>
+        /// Closes the window with this title (a message box) once it shows; the result tells whether it did.
+        /// </summary>
+        public static Func<bool> CloseWhenShown(string title)
+        {
+            bool shown = false;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.Text == title)
+                    {
+                        shown = true;
+                        timer.Dispose();
+                        form.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return () => shown;
+        }
+
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
         public static T Get<T>(object target, string field)

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
@@ -63,6 +64,24 @@ namespace K2MapKit.Tests
                 Assert.Equal(2 * Frame, file.Length);
                 Assert.Equal(0, Pixel(file, 1, 240, 200));
                 Assert.NotEqual(0, Pixel(file, 1, 150, 100));
+
+                // padding or an interval that is no number is refused with a message, and the window goes on
+                Ui.Get<TextBox>(form, "aboveTextBox").Text = "5O";
+                foreach (string button in new[] { "recalcButton", "setGroundPlanebutton" })
+                {
+                    Func<bool> told = Ui.CloseWhenShown("Volume Padding");
+                    Ui.Get<Button>(form, button).PerformClick();
+                    Assert.True(told());
+                }
+                Assert.Equal(50f, volume->above);
+                Assert.Equal(-1, Ui.Get<int>(form, "settingPoints"));
+                Ui.Get<TextBox>(form, "aboveTextBox").Text = "50";
+                Ui.Get<TextBox>(form, "intervalTextBox").Text = "one";
+                Func<bool> refused = Ui.CloseWhenShown("Begin Recording");
+                Ui.Get<Button>(form, "startButton").PerformClick();
+                Assert.True(refused());
+                Assert.False(Ui.Get<bool>(form, "recording"));
+                Ui.WaitFrames(canvas, 3);
 
                 Ui.Get<TextBox>(form, "intervalTextBox").Text = "1";
                 Stopwatch watch = Stopwatch.StartNew();

@@ -52,12 +52,14 @@ namespace K2MapKit
 
 		private bool requestPath()
 		{
-			FolderBrowserDialog fileDialog = new FolderBrowserDialog();
-			if (fileDialog.ShowDialog() == DialogResult.OK)
+			using (FolderBrowserDialog fileDialog = new FolderBrowserDialog())
 			{
-				this.savePath = fileDialog.SelectedPath;
-				this.savePathSet = true;
-				return true;
+				if (fileDialog.ShowDialog() == DialogResult.OK)
+				{
+					this.savePath = fileDialog.SelectedPath;
+					this.savePathSet = true;
+					return true;
+				}
 			}
 			return false;
 		}
