@@ -8,7 +8,7 @@ namespace K2MapKit
 	{
 		private void pointCloudCanvas_OpenGLRender(object sender, EventArgs e)
 		{
-			this.mtx.WaitOne(-1);
+			this.mtx.WaitOne();
 			if (!this.paused && Module1.KinectSensor_update(Module1.smoothingFilter))
 			{
 				Module1.PointCloudView_setFrame(this.pointCloudView, Module1.smoothingFilter->depth, Module1.smoothingFilter->color);
@@ -16,7 +16,7 @@ namespace K2MapKit
 			}
 			this.drawFrames++;
 			ulong now = Module1.GetTickCount64();
-			if (now - this.timeSinceLastCamFPSUpdate >= 1000uL)
+			if (now - this.timeSinceLastCamFPSUpdate >= 1000)
 			{
 				this.lastCamFPS = this.camFrames;
 				this.lastDrawFPS = this.drawFrames;
@@ -41,7 +41,7 @@ namespace K2MapKit
 
 		private void exportPly(bool mesh)
 		{
-			this.mtx.WaitOne(-1);
+			this.mtx.WaitOne();
 			if (this.savePathSet || this.requestPath())
 			{
 				string name = (mesh ? "mesh_" : "points_") + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".ply";

@@ -68,8 +68,7 @@ namespace K2MapKit
 				this.enableColor = true;
 				this.InitializeComponent();
 				this.pointCloudCanvas = new OpenGLCanvas();
-				OpenGLCanvas canvas = this.pointCloudCanvas;
-				canvas.Stereo = false;
+				this.pointCloudCanvas.Stereo = false;
 				this.pointCloudCanvas.AutomaticSwapBuffer = true;
 				this.pointCloudCanvas.AverageFrameRateBase = 25;
 				this.pointCloudCanvas.Cursor = Cursors.Default;
@@ -92,22 +91,22 @@ namespace K2MapKit
 				this.pointCloudCanvas.OpenGLInit += new EventHandler(this.pointCloudCanvas_OpenGLInit);
 				this.pointCloudCanvas.OpenGLResize += new EventHandler(this.pointCloudCanvas_OpenGLResize);
 				this.splitContainer1.Panel2.Controls.Add(this.pointCloudCanvas);
-				PointCloudView* memory = (PointCloudView*)Module1.@new(200uL);
-				PointCloudView* tmpVar;
+				PointCloudView* memory = (PointCloudView*)Module1.@new(200);
+				PointCloudView* view;
 				bool constructed = false;
 				try
 				{
-					tmpVar = memory != null ? Module1.PointCloudView_construct(memory) : null;
+					view = memory != null ? Module1.PointCloudView_construct(memory) : null;
 					constructed = true;
 				}
 				finally
 				{
 					if (!constructed)
 					{
-						Module1.delete((void*)memory);
+						Module1.delete(memory);
 					}
 				}
-				this.pointCloudView = tmpVar;
+				this.pointCloudView = view;
 				Module1.PointCloudView_init(this.pointCloudView);
 				Module1.PointCloudView_resize(this.pointCloudView, this.pointCloudCanvas.Width, this.pointCloudCanvas.Height);
 				this.refreshVideoFrameTimer.Start();
@@ -124,10 +123,9 @@ namespace K2MapKit
 
 		private void disposeResources()
 		{
-			IContainer container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				container.Dispose();
+				this.components.Dispose();
 			}
 			if (Module1.KinectSensor_isOpen(Module1.smoothingFilter))
 			{
@@ -477,16 +475,15 @@ namespace K2MapKit
 		
 		private void refreshVideoFrameTimer_Tick(object sender, EventArgs e)
 		{
-			this.mtx.WaitOne(-1);
-			this.fpsToolStripStatusLabel.Text = ("FPS Cam: " + this.lastCamFPS.ToString() + " Draw: " + this.lastDrawFPS.ToString());
-			int num = this.lastCamFPS;
-			if (num > this.fpsToolStripProgressBar.Maximum)
+			this.mtx.WaitOne();
+			this.fpsToolStripStatusLabel.Text = "FPS Cam: " + this.lastCamFPS + " Draw: " + this.lastDrawFPS;
+			if (this.lastCamFPS > this.fpsToolStripProgressBar.Maximum)
 			{
 				this.fpsToolStripProgressBar.Value = this.fpsToolStripProgressBar.Maximum;
 			}
 			else
 			{
-				this.fpsToolStripProgressBar.Value = num;
+				this.fpsToolStripProgressBar.Value = this.lastCamFPS;
 			}
 			this.mtx.ReleaseMutex();
 		}
