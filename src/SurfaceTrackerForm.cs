@@ -38,8 +38,7 @@ namespace K2MapKit
         {
             InitializeComponent();
 
-            int valueBefore = smoothingTrackBar.Value;
-            smoothingLabel.Text = "# Frames: " + valueBefore;
+            smoothingLabel.Text = "# Frames: " + smoothingTrackBar.Value;
 
             // Design a video display area
             this.pointCloudCanvas = new OGLCanvas.OpenGLCanvas();
@@ -168,12 +167,12 @@ namespace K2MapKit
             else if (e.Button == MouseButtons.Left)
             {
                 // Left Button begins rotation
-                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, (int)0, true);
+                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, 0, true);
             }
             else if (e.Button == MouseButtons.Right)
             {
-                // Right Button being zoom / translation
-                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, (int)1, true);
+                // Right Button begins zoom / translation
+                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, 1, true);
             }
         }
 
@@ -191,12 +190,12 @@ namespace K2MapKit
             else if (e.Button == MouseButtons.Left)
             {
                 // Left Button ends rotation
-                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, (int)0, false);
+                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, 0, false);
             }
             else if (e.Button == MouseButtons.Right)
             {
                 // Right Button ends zoom / translation
-                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, (int)1, false);
+                Module1.PointCloudView_onMouse(pointCloudView, e.Location.X, e.Location.Y, 1, false);
             }
         }
 
@@ -224,7 +223,7 @@ namespace K2MapKit
         /// <param name="e"></param>
         private void pointCloudCanvas_OpenGLRender(object sender, EventArgs e)
         {
-            mtx.WaitOne(-1);
+            mtx.WaitOne();
             if (!paused && Module1.KinectSensor_update(Module1.smoothingFilter))
             {
                 Module1.PointCloudView_setFrame(pointCloudView, Module1.smoothingFilter->depth, Module1.smoothingFilter->color);
@@ -258,18 +257,17 @@ namespace K2MapKit
         #endregion OpenGL Methods
 
         // 3D depth data
-        unsafe PointCloudView* pointCloudView;
+        PointCloudView* pointCloudView;
 
         Boolean enableColor = true;
 
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool requestPath()
         {
             using (FolderBrowserDialog fileDialog = new FolderBrowserDialog())
             {
                 if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    savePath = String.Copy(fileDialog.SelectedPath);
+                    savePath = fileDialog.SelectedPath;
                     pathSet = true;
                     return true;
                 }
@@ -412,7 +410,7 @@ namespace K2MapKit
 
         private void startButton_Click(object sender, EventArgs e)
         {
-            mtx.WaitOne(-1);
+            mtx.WaitOne();
             if (!pathSet && !requestPath())
             {
                 mtx.ReleaseMutex();
@@ -438,14 +436,14 @@ namespace K2MapKit
 
         private void stopButton_Click(object sender, EventArgs e)
         {
-            mtx.WaitOne(-1);
+            mtx.WaitOne();
             recording = false;
             mtx.ReleaseMutex();
         }
 
         private void snapshotButton_Click(object sender, EventArgs e)
         {
-            mtx.WaitOne(-1);
+            mtx.WaitOne();
             if (!pathSet && !requestPath())
             {
                 mtx.ReleaseMutex();
@@ -459,7 +457,7 @@ namespace K2MapKit
 
         private void selectPathButton_Click(object sender, EventArgs e)
         {
-            mtx.WaitOne(-1);
+            mtx.WaitOne();
             requestPath();
             mtx.ReleaseMutex();
         }
