@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace OGLCanvas;
@@ -26,14 +25,12 @@ public partial class OpenGLCanvas
 {
 	private void DoActions()
 	{
-		Monitor.Enter(DoActionsLock);
-		try
+		lock (DoActionsLock)
 		{
 			while (true)
 			{
 				Tuple<Delegate, object[]> action;
-				Monitor.Enter(ActionQueueLock);
-				try
+				lock (ActionQueueLock)
 				{
 					if (ActionQueue.Count == 0)
 					{
@@ -42,16 +39,8 @@ public partial class OpenGLCanvas
 					}
 					action = ActionQueue.Dequeue();
 				}
-				finally
-				{
-					Monitor.Exit(ActionQueueLock);
-				}
 				action.Item1.DynamicInvoke(action.Item2);
 			}
-		}
-		finally
-		{
-			Monitor.Exit(DoActionsLock);
 		}
 	}
 

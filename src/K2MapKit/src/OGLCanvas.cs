@@ -316,10 +316,9 @@ public partial class OpenGLCanvas : UserControl
 			NativeMethods.wglMakeCurrent(null, null);
 			NativeMethods.wglDeleteContext(hrc);
 		}
-		DeviceContextHandle* ptr = hdc;
-		if (ptr != null)
+		if (hdc != null)
 		{
-			NativeMethods.ReleaseDC((WindowHandleStruct*)WindowHandle.ToPointer(), ptr);
+			NativeMethods.ReleaseDC((WindowHandleStruct*)WindowHandle.ToPointer(), hdc);
 		}
 	}
 
@@ -336,21 +335,17 @@ public partial class OpenGLCanvas : UserControl
 		if (Activated)
 		{
 			EnqueueAction(new EventHandler(OnOpenGLInit), this, EventArgs.Empty);
-			if (!Terminated.WaitOne(0))
+			while (!Terminated.WaitOne(0))
 			{
-				do
+				if (RenderStyle == ERenderStyle.Auto)
 				{
-					if (RenderStyle == ERenderStyle.Auto)
-					{
-						EnqueueAction(new EventHandler(OnOpenGLRender), this, EventArgs.Empty);
-					}
-					DoActions();
-					if (RenderStyle != ERenderStyle.Auto)
-					{
-						WaitLock.WaitOne();
-					}
+					EnqueueAction(new EventHandler(OnOpenGLRender), this, EventArgs.Empty);
 				}
-				while (!Terminated.WaitOne(0));
+				DoActions();
+				if (RenderStyle != ERenderStyle.Auto)
+				{
+					WaitLock.WaitOne();
+				}
 			}
 			DeactivateOpenGLRendering((IntPtr)WindowHandle);
 		}
@@ -362,9 +357,8 @@ public partial class OpenGLCanvas : UserControl
 		WaitLock?.Dispose();
 		Terminated = new ManualResetEvent(false);
 		WaitLock = new ManualResetEvent(false);
-		Thread thread = new Thread(ActionThread_Execute);
-		ActionThread = thread;
-		thread.Priority = ThreadPriority.AboveNormal;
+		ActionThread = new Thread(ActionThread_Execute);
+		ActionThread.Priority = ThreadPriority.AboveNormal;
 	}
 
 	private void StartThread()
@@ -372,18 +366,13 @@ public partial class OpenGLCanvas : UserControl
 		// Each thread starts once: a handle recreation starts its new one, and under Mono raises Load again.
 		if (ActionThread != null && (ActionThread.ThreadState & System.Threading.ThreadState.Unstarted) != 0)
 		{
-			IntPtr handle= Handle;
-			ActionThread.Start(handle);
+			ActionThread.Start(Handle);
 		}
 	}
 
 	private void TerminateThread()
 	{
-		ManualResetEvent terminated = Terminated;
-		if (terminated != null)
-		{
-			terminated.Set();
-		}
+		Terminated?.Set();
 		WaitLock?.Set();
 		if (ActionThread != null && ActionThread.IsAlive)
 		{
@@ -393,13 +382,9 @@ public partial class OpenGLCanvas : UserControl
 
 	private void SaveRenderingTime(long ElapsedTime)
 	{
-		if (RenderingTimes.Count >= AverageFrameRateBase)
+		while (RenderingTimes.Count >= AverageFrameRateBase)
 		{
-			do
-			{
-				RenderingTimes.Dequeue();
-			}
-			while (RenderingTimes.Count >= AverageFrameRateBase);
+			RenderingTimes.Dequeue();
 		}
 		RenderingTimes.Enqueue(ElapsedTime);
 		ActualizeFrameRate();
@@ -407,19 +392,15 @@ public partial class OpenGLCanvas : UserControl
 
 	private void ActualizeFrameRate()
 	{
-		long num = 0L;
-		using (Queue<long>.Enumerator enumerator = RenderingTimes.GetEnumerator())
+		long totalTicks = 0L;
+		foreach (long ticks in RenderingTimes)
 		{
-			while (enumerator.MoveNext())
-			{
-				long current = enumerator.Current;
-				num = current + num;
-			}
+			totalTicks += ticks;
 		}
-		if (RenderingTimes.Count != 0 && 0 != num)
+		if (RenderingTimes.Count != 0 && 0 != totalTicks)
 		{
-			double num2 = (float)Stopwatch.Frequency;
-			AverageFrameRate = (float)(num2 / (float)(num / RenderingTimes.Count));
+			double frequency = (float)Stopwatch.Frequency;
+			AverageFrameRate = (float)(frequency / (float)(totalTicks / RenderingTimes.Count));
 		}
 		else
 		{
@@ -429,16 +410,10 @@ public partial class OpenGLCanvas : UserControl
 
 	private void EnqueueAction(Delegate AsyncAction, params object[] Args)
 	{
-		Monitor.Enter(ActionQueueLock);
-		try
+		lock (ActionQueueLock)
 		{
-			Tuple<Delegate, object[]> item = Tuple.Create(AsyncAction, Args);
-			ActionQueue.Enqueue(item);
+			ActionQueue.Enqueue(Tuple.Create(AsyncAction, Args));
 			WaitLock.Set();
-		}
-		finally
-		{
-			Monitor.Exit(ActionQueueLock);
 		}
 	}
 
@@ -446,7 +421,7 @@ public partial class OpenGLCanvas : UserControl
 	{
 		get
 		{
-			if ((double)MaxFrameRate <= 0.0)
+			if (MaxFrameRate <= 0f)
 			{
 				return long.MaxValue;
 			}
@@ -454,7 +429,7 @@ public partial class OpenGLCanvas : UserControl
 		}
 	}
 
-	private long TicksPerMilisecond => Stopwatch.Frequency / 1000L;
+	private long TicksPerMillisecond => Stopwatch.Frequency / 1000L;
 
 	public OpenGLCanvas()
 	{
@@ -689,29 +664,19 @@ public partial class OpenGLCanvas : UserControl
 		if (DesignMode || !Activated)
 		{
 			base.OnPaint(e);
-			string text = "Initializing Graphics...";
 			using Font font = new Font("Arial", 24f);
 			using SolidBrush brush = new SolidBrush(Color.DarkBlue);
-			double num = Height / 2 - 30;
-			double num2 = Width / 2 - 100;
-			PointF point = new PointF((float)num2, (float)num);
-			PointF pointF = point;
-			e.Graphics.DrawString(text, font, brush, pointF);
+			e.Graphics.DrawString("Initializing Graphics...", font, brush, new PointF(Width / 2 - 100, Height / 2 - 30));
 			using Pen pen = new Pen(ForeColor, 1f);
 			e.Graphics.DrawLine(pen, 0, 0, Width - 1, Height - 1);
 			e.Graphics.DrawLine(pen, Width - 1, 0, 0, Height - 1);
 			e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
-			SizeF sizeF = e.Graphics.MeasureString(ErrorMessage, Font);
-			double num3 = (float)Height * 0.5;
-			double num4 = (float)Width * 0.5;
-			point = new PointF((float)(num4 - (double)sizeF.Width * 0.5), (float)(num3 - (double)sizeF.Height * 0.5));
-			pointF = point;
-			Color backColor = BackColor;
-			using SolidBrush backBrush = new SolidBrush(backColor);
-			e.Graphics.FillRectangle(backBrush, pointF.X - 1f, pointF.Y - 1f, sizeF.Width + 1f, sizeF.Height + 1f);
-			Color foreColor = ForeColor;
-			using SolidBrush foreBrush = new SolidBrush(foreColor);
-			e.Graphics.DrawString(ErrorMessage, Font, foreBrush, pointF);
+			SizeF size = e.Graphics.MeasureString(ErrorMessage, Font);
+			PointF point = new PointF((float)(Width * 0.5 - size.Width * 0.5), (float)(Height * 0.5 - size.Height * 0.5));
+			using SolidBrush backBrush = new SolidBrush(BackColor);
+			e.Graphics.FillRectangle(backBrush, point.X - 1f, point.Y - 1f, size.Width + 1f, size.Height + 1f);
+			using SolidBrush foreBrush = new SolidBrush(ForeColor);
+			e.Graphics.DrawString(ErrorMessage, Font, foreBrush, point);
 		}
 		else if (!DesignMode && RenderStyle == ERenderStyle.Auto)
 		{
@@ -862,32 +827,28 @@ public partial class OpenGLCanvas : UserControl
 	{
 		switch (m.Msg)
 		{
-		case 15:
+		case 15: // WM_PAINT
 		{
 			// The base handler paints a UserPaint control itself, and under Mono every control.
 			if (GetStyle(ControlStyles.UserPaint) || Type.GetType("Mono.Runtime") != null)
 			{
 				break;
 			}
-			Rectangle clientRectangle = ClientRectangle;
-			IntPtr hwnd = Handle;
-			using (Graphics graphics = System.Drawing.Graphics.FromHwnd(hwnd))
+			using (Graphics graphics = Graphics.FromHwnd(Handle))
 			{
-				OnPaint(new PaintEventArgs(graphics, clientRectangle));
+				OnPaint(new PaintEventArgs(graphics, ClientRectangle));
 			}
 			break;
 		}
-		case 20:
+		case 20: // WM_ERASEBKGND
 		{
 			if (GetStyle(ControlStyles.UserPaint))
 			{
 				break;
 			}
-			Rectangle clientRectangle = ClientRectangle;
-			IntPtr hwnd = Handle;
-			using (Graphics graphics = System.Drawing.Graphics.FromHwnd(hwnd))
+			using (Graphics graphics = Graphics.FromHwnd(Handle))
 			{
-				OnPaintBackground(new PaintEventArgs(graphics, clientRectangle));
+				OnPaintBackground(new PaintEventArgs(graphics, ClientRectangle));
 			}
 			break;
 		}
@@ -906,7 +867,7 @@ public partial class OpenGLCanvas : UserControl
 			long elapsedTicks = RenderingWatch.ElapsedTicks;
 			if (RenderStyle == ERenderStyle.Auto && elapsedTicks < TicksPerFrame)
 			{
-				if (!PreciseTiming && TicksPerFrame - elapsedTicks > TicksPerMilisecond * 2)
+				if (!PreciseTiming && TicksPerFrame - elapsedTicks > TicksPerMillisecond * 2)
 				{
 					Thread.Sleep(1);
 				}
@@ -1000,93 +961,78 @@ public partial class OpenGLCanvas : UserControl
 		raise_OpenGLMouseWheel(this, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLInit(object value0, EventArgs value1)
+	protected void raise_OpenGLInit(object sender, EventArgs e)
 	{
-		openGLInitHandlers?.Invoke(value0, value1);
+		openGLInitHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLRender(object value0, EventArgs value1)
+	protected void raise_OpenGLRender(object sender, EventArgs e)
 	{
-		openGLRenderHandlers?.Invoke(value0, value1);
+		openGLRenderHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLResize(object value0, EventArgs value1)
+	protected void raise_OpenGLResize(object sender, EventArgs e)
 	{
-		openGLResizeHandlers?.Invoke(value0, value1);
+		openGLResizeHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLKeyDown(object value0, KeyEventArgs value1)
+	protected void raise_OpenGLKeyDown(object sender, KeyEventArgs e)
 	{
-		openGLKeyDownHandlers?.Invoke(value0, value1);
+		openGLKeyDownHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLKeyPress(object value0, KeyPressEventArgs value1)
+	protected void raise_OpenGLKeyPress(object sender, KeyPressEventArgs e)
 	{
-		openGLKeyPressHandlers?.Invoke(value0, value1);
+		openGLKeyPressHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLKeyUp(object value0, KeyEventArgs value1)
+	protected void raise_OpenGLKeyUp(object sender, KeyEventArgs e)
 	{
-		openGLKeyUpHandlers?.Invoke(value0, value1);
+		openGLKeyUpHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseClick(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseClick(object sender, MouseEventArgs e)
 	{
-		openGLMouseClickHandlers?.Invoke(value0, value1);
+		openGLMouseClickHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseDoubleClick(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseDoubleClick(object sender, MouseEventArgs e)
 	{
-		openGLMouseDoubleClickHandlers?.Invoke(value0, value1);
+		openGLMouseDoubleClickHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseDown(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseDown(object sender, MouseEventArgs e)
 	{
-		openGLMouseDownHandlers?.Invoke(value0, value1);
+		openGLMouseDownHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseEnter(object value0, EventArgs value1)
+	protected void raise_OpenGLMouseEnter(object sender, EventArgs e)
 	{
-		openGLMouseEnterHandlers?.Invoke(value0, value1);
+		openGLMouseEnterHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseHover(object value0, EventArgs value1)
+	protected void raise_OpenGLMouseHover(object sender, EventArgs e)
 	{
-		openGLMouseHoverHandlers?.Invoke(value0, value1);
+		openGLMouseHoverHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseLeave(object value0, EventArgs value1)
+	protected void raise_OpenGLMouseLeave(object sender, EventArgs e)
 	{
-		openGLMouseLeaveHandlers?.Invoke(value0, value1);
+		openGLMouseLeaveHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseMove(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseMove(object sender, MouseEventArgs e)
 	{
-		openGLMouseMoveHandlers?.Invoke(value0, value1);
+		openGLMouseMoveHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseUp(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseUp(object sender, MouseEventArgs e)
 	{
-		openGLMouseUpHandlers?.Invoke(value0, value1);
+		openGLMouseUpHandlers?.Invoke(sender, e);
 	}
 
-	[SpecialName]
-	protected void raise_OpenGLMouseWheel(object value0, MouseEventArgs value1)
+	protected void raise_OpenGLMouseWheel(object sender, MouseEventArgs e)
 	{
-		openGLMouseWheelHandlers?.Invoke(value0, value1);
+		openGLMouseWheelHandlers?.Invoke(sender, e);
 	}
 }
