@@ -85,8 +85,8 @@ namespace K2MapKit
         public const int MaxSmoothingFrames = 30;
         public const int MaxMeshDepthJump = 50;
 
-        static readonly float fx = 256f / (float)Math.Tan(35.3 * Math.PI / 180.0);
-        static readonly float fy = 212f / (float)Math.Tan(30.0 * Math.PI / 180.0);
+        static readonly float fx = DepthWidth / 2f / (float)Math.Tan(35.3 * Math.PI / 180.0);
+        static readonly float fy = DepthHeight / 2f / (float)Math.Tan(30.0 * Math.PI / 180.0);
         static readonly float tanHalfFov = (float)Math.Tan(30.0 * Math.PI / 180.0);
         static readonly Stopwatch clock = Stopwatch.StartNew();
 
