@@ -381,10 +381,8 @@ namespace K2MapKit
 
         private void setGroundPlanebutton_Click(object sender, EventArgs e)
         {
-            float above, below, side;
-            if (!float.TryParse(aboveTextBox.Text, out above) || !float.TryParse(belowTextBox.Text, out below) || !float.TryParse(sideTextBox.Text, out side))
+            if (!setPadding())
             {
-                MessageBox.Show(this, "Below, Above and Sides must be numbers of millimetres.", "Volume Padding");
                 return;
             }
             enableColor = true;
@@ -392,20 +390,29 @@ namespace K2MapKit
             drawMeshRadioButton.Checked = true;
             drawPointsRadioButton.Checked = false;
             settingPoints = 0;
-
-            Module1.InteractionVolume_setPadding(surfaceVolume, below, above, side);
         }
 
         private void recalcButton_Click(object sender, EventArgs e)
+        {
+            if (setPadding())
+            {
+                Module1.InteractionVolume_recalc(surfaceVolume);
+            }
+        }
+
+        /// <summary>
+        /// Sets the volume's padding from the Below, Above and Sides boxes, unless one is no number, which it tells.
+        /// </summary>
+        private bool setPadding()
         {
             float above, below, side;
             if (!float.TryParse(aboveTextBox.Text, out above) || !float.TryParse(belowTextBox.Text, out below) || !float.TryParse(sideTextBox.Text, out side))
             {
                 MessageBox.Show(this, "Below, Above and Sides must be numbers of millimetres.", "Volume Padding");
-                return;
+                return false;
             }
             Module1.InteractionVolume_setPadding(surfaceVolume, below, above, side);
-            Module1.InteractionVolume_recalc(surfaceVolume);
+            return true;
         }
 
         private void startButton_Click(object sender, EventArgs e)
